@@ -6,7 +6,7 @@ using Vuforia;
 
 public class Scene
 {
-	public readonly List<GameObject> objects = new List<GameObject>();
+	private readonly List<GameObject> objects = new List<GameObject>();
 	public readonly Dictionary<string, VideoPlayerPlayableController> planes = new Dictionary<string, VideoPlayerPlayableController>();
 	public readonly Camera ARcamera;
 	public readonly Camera fullScreenCamera;

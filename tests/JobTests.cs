@@ -120,8 +120,12 @@ public class JobTests
 		scene.Frame(5);
 		Press(() => marker.SetStatus(TrackableBehaviour.Status.DETECTED));
 		Assert.Null(a.vidPlaneController.state);
-		Press(panel.PlayPause, () => marker.SetStatus(TrackableBehaviour.Status.NOT_FOUND));
-		AssertVideos(PAUSED, 0);
+		Press(panel.PlayPause);
+		scene.Frame(2);
+		Press(() => marker.SetStatus(TrackableBehaviour.Status.TRACKED));
+		AssertVideos(PLAYING, 2);
+		Press(() => marker.SetStatus(TrackableBehaviour.Status.NOT_FOUND));
+		AssertVideos(PAUSED, 2);
 		Assert.Equal(("trackablelost", "Stopped"), (a.vidPlaneController.state, panel.anim.state));
 		Press(panel.PlayPause);
 		scene.Frame(2);
