@@ -154,7 +154,6 @@ public class JobTests
 		b.eventHandler = null;
 		other.Start();
 		b.VPlayerController.PlayPause();
-		other.Frame(0);
 		Assert.Equal(READY, b.videos[0].CurrentState);
 	}
 }
