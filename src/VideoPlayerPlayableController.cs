@@ -117,10 +117,12 @@ public class VideoPlayerPlayableController : MonoBehaviour
 				ARcamera.cullingMask = -1;
 				ARcamera.depth = 1;
 				
+				vidPlaneController.speed = 1;
 				vidPlaneController.Play("ShowIni");
 				
 				fullScreenCamera.GetComponent<Camera>().enabled = false;
 				VPlayerController.isFullScreen = false;
+				VPlayerController.isOnTheFloor = false;
 				VPlayerController.isPlaying = true;
 
 			}
@@ -236,6 +238,7 @@ public class VideoPlayerPlayableController : MonoBehaviour
 						videos[1].VideoPlayer.Play(false, videos[0].VideoPlayer.GetCurrentPosition());
 						vidPlaneController.speed = 1;
 						vidPlaneController.Play("ShowIni");
+						VPlayerController.isOnTheFloor = false;
 						UnityEngine.Debug.Log("!playing+!onFS+onStop");
 						VPlayerController.isPlaying = true;
 						VPlayerController.isStopped = false;

@@ -103,6 +103,8 @@ public class JobTests
 		Press(panel.FullScreen);
 		AssertVideos(PLAYING, 3);
 		AssertCameras(-1, 1, false);
+		Press(panel.PlayPause, panel.FullScreen, panel.FullScreen);
+		Assert.Equal(1f, a.vidPlaneController.speed);
 	}
 
 	[Fact]
